@@ -190,7 +190,7 @@ public class selectCar : MonoBehaviour {
 			Destroy(currentObject);
 		}
 	}
-	public virtual void OnGui ()
+	public virtual void OnGUI ()
 	{
 		// Sizes scale with screen height. At 1080 high, fontSize is 135, buttons get 45, labels
 		// end at 67 because the later assignment wins, and top padding is 24.
@@ -213,8 +213,8 @@ public class selectCar : MonoBehaviour {
 			LoadLevelIndex.levelIndex=1;
 			Application.LoadLevel(1);
 		}
-		// The button's left edge sits at 1.8w minus w/10. With w=960 that is 1632 and 96, giving
-		// 1536.
+		// The button's left edge sits at 1.8w minus w/10. With w=960 that is 1728 minus 96, giving
+		// 1632, so the button ends 96 pixels from the right edge.
 		if(!selectingLevel && GUI.Button ( new Rect (  w *1.8f- w/10 , h*1.7f , w/5, h/6),raceGuiTexture))
 		{	
 
