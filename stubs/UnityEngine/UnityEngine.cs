@@ -221,8 +221,9 @@ namespace UnityEngine
 
 		static void Resume(IEnumerator routine)
 		{
+			// A wait is due on the frame nearest to its time, which float sums of deltaTime may miss.
 			if (routine.MoveNext())
-				coroutines.Add((routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
+				coroutines.Add((routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0) - Time.deltaTime / 2));
 		}
 
 		static void Remove(Object o)
