@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs of both scenes through the start; one class, as the tests share the engine's one scene.
+// The jobs of both scenes, in one class as they share the engine's one scene.
 public class JobTests
 {
 	const string LeftArrow = "click 200 550", RightArrow = "click 1700 550";
@@ -118,7 +118,6 @@ public class JobTests
 	public void ClickThatHitsNothingChangesNothing()
 	{
 		Assert.Equal(After("frames 2"), After("frames 1", "click 1000 900"));
-		// The arrows are hidden once the back button has closed the preview.
 		Assert.Equal(After("frames 1", BackButton, "frames 2"), After("frames 1", BackButton, "frames 1", LeftArrow));
 	}
 

@@ -98,7 +98,7 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 		internal Quaternion(System.Numerics.Quaternion q) { x = q.X; y = q.Y; z = q.Z; w = q.W; }
-		public static Quaternion identity => new Quaternion(System.Numerics.Quaternion.Identity);
+		public static Quaternion identity => new Quaternion { w = 1 };
 		public static Quaternion operator *(Quaternion a, Quaternion b) =>
 			new Quaternion(new System.Numerics.Quaternion(a.x, a.y, a.z, a.w) * new System.Numerics.Quaternion(b.x, b.y, b.z, b.w));
 	}
