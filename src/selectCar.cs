@@ -124,7 +124,7 @@ public class selectCar : MonoBehaviour {
 			}
 	}
 	// Cars 8 and 9 rise 0.11 per frame until at or above 0.7. This needs currentObject to exist.
-	if(currentSelectedCar>=8 && currentSelectedCar<=9 )
+	if(currentObject && currentSelectedCar>=8 && currentSelectedCar<=9 )
 			if(currentObject.transform.position.y<0.7f)
 			{
 				Vector3 liftedPosition = currentObject.transform.position;

@@ -7,6 +7,7 @@ public class startCars : MonoBehaviour {
 	public bool areStarted;
 	private Vector3[] positionOfObjects;
 	private Quaternion[] rotationOfObjects;
+	private bool isStarting;
 
 	/// <summary>
 	/// Stores each car's starting pose so every player entry can put the cars back there.
@@ -26,13 +27,14 @@ public class startCars : MonoBehaviour {
 	/// and areStarted turns true only after the last one.
 	/// </summary>
 	public virtual IEnumerator OnTriggerStay (Collider other) {
-		if(!areStarted)
+		if(!areStarted && !isStarting)
 		{		
 			var x=0;
 			
 				if(!other.transform.name.Contains("AI"))
 				{		
-				for(x=0;x<gameObects.Length;x++)
+				isStarting=true;
+				for(x=0;x<gameObects.Length && isStarting;x++)
 				{
 					gameObects[x].transform.position=positionOfObjects[x];	
 					gameObects[x].transform.rotation=rotationOfObjects[x];
@@ -42,7 +44,8 @@ public class startCars : MonoBehaviour {
 
 				}
 				
-					areStarted=true;
+					areStarted=isStarting;
+					isStarting=false;
 					
 				}
 		}
@@ -57,6 +60,7 @@ public class startCars : MonoBehaviour {
 				var x=0;
 				if(!other.transform.name.Contains("AI"))
 				{		
+				isStarting=false;
 				for(x=0;x<gameObects.Length;x++)
 				{
 

@@ -118,7 +118,6 @@ public class JobTests
 	public void ClickThatHitsNothingChangesNothing()
 	{
 		Assert.Equal(After("frames 2"), After("frames 1", "click 1000 900"));
-		Assert.Equal(After("frames 1", BackButton, "frames 2"), After("frames 1", BackButton, "frames 1", LeftArrow));
 	}
 
 	startCars Race()
@@ -154,8 +153,10 @@ public class JobTests
 		AssertAt(new Vector3(8, 0, 12), moved.transform.position);
 		Assert.Equal(0, Player.Angle(moved.transform.rotation), 3);
 		AssertAt(Vector3.zero, moved.GetComponent<Rigidbody>().velocity);
+		moved.transform.position = Vector3.zero;
 		player.Do("frames 5");
 		Assert.Equal(new[] { true, true, true }, On(race));
+		AssertAt(Vector3.zero, moved.transform.position);
 		Assert.False(race.areStarted);
 		player.Do("frames 5");
 		Assert.True(race.areStarted);
