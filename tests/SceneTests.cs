@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs of both scenes, in one class as they share the engine's one scene.
-public class JobTests
+// The tests of both scenes, in one class as they share the engine's one scene.
+public class SceneTests
 {
 	const string LeftArrow = "click 200 550", RightArrow = "click 1700 550";
 	const string RaceButton = "click 1700 100", BackButton = "click 150 100", FirstTrack = "click 600 500";
