@@ -18,8 +18,8 @@ public class startCars : MonoBehaviour {
 		for(var i=0;i<gameObects.Length;i++)
 		{
 			gameObects[i].SetActive(areStarted);
-			positionOfObjects[i]=gameObects[i].gameObject.transform.position;
-			rotationOfObjects[i]=gameObects[i].gameObject.transform.rotation;
+			positionOfObjects[i]=gameObects[i].transform.position;
+			rotationOfObjects[i]=gameObects[i].transform.rotation;
 		}
 	}
 	/// <summary>
@@ -39,7 +39,7 @@ public class startCars : MonoBehaviour {
 					gameObects[x].transform.position=positionOfObjects[x];	
 					gameObects[x].transform.rotation=rotationOfObjects[x];
 					gameObects[x].SetActive(true);
-					gameObects[x].gameObject.GetComponent<AICar_Script>().Reset();
+					gameObects[x].GetComponent<AICar_Script>().Reset();
 					yield return new  WaitForSeconds(0.1f);
 
 				}

@@ -29,7 +29,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		public bool active = true;
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 		public GameObject(string name)
 		{
 			this.name = name;
