@@ -56,7 +56,7 @@ public class selectCar : MonoBehaviour {
 		positionToInstantiate.y = 0.5210953f;
 		positionToInstantiate.z = 3;
 		// Remembers where objToDo started so it can be put back when the controls are hidden.
-		oldPos=new Vector3(objToDo.transform.position.x,objToDo.transform.position.y,objToDo.transform.position.z);
+		oldPos=objToDo.transform.position;
 	}
 	public virtual void Update ()
 	{
@@ -83,7 +83,7 @@ public class selectCar : MonoBehaviour {
 		rightControl.gameObject.active=true;
 		leftControl.gameObject.active=true;
 		// Moves objToDo to the spawn point and lifts it 0.2 higher.
-		objToDo.transform.position = new Vector3(positionToInstantiate.x,positionToInstantiate.y,positionToInstantiate.z);
+		objToDo.transform.position = positionToInstantiate;
 		Vector3 raisedPosition = objToDo.transform.position;
 		raisedPosition.y = objToDo.transform.position.y+0.2f;
 		objToDo.transform.position = raisedPosition;
