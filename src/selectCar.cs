@@ -173,11 +173,11 @@ public class selectCar : MonoBehaviour {
 		}	
 		}	
 	}
-	public virtual void crateObject(bool bo)
+	public virtual void crateObject(bool wanted)
 	{
 		// Creates a preview only when asked and none exists, and destroys it when it is not
 		// wanted.
-		if( bo && !currentObject)
+		if( wanted && !currentObject)
 		{
 			
 			if(spawnObjects.Length>0)//if there are spawn objects
@@ -185,7 +185,7 @@ public class selectCar : MonoBehaviour {
 				//spawn an object and save it as the current object to spawn
 				currentObject = (GameObject)(Instantiate( spawnObjects[currentSelectedCar], positionToInstantiate, Quaternion.identity));
 			}
-		}else if (!bo && currentObject)
+		}else if (!wanted && currentObject)
 		{
 			Destroy(currentObject);
 		}
